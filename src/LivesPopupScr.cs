@@ -1,0 +1,77 @@
+using System;
+using UnityEngine;
+using UnityEngine.UI;
+/// <summary>
+/// Popup showing the current lives, the refill countdown and the button for getting extra lives.
+/// </summary>
+public class LivesPopupScr : PopupScr
+{
+	private UserData ud;
+
+	public Text txtHeart;
+
+	public Text txtCooldown;
+
+	public Text txtCooldownViewVideo;
+
+	public AnimatedButton btnWatchVideo;
+
+	public Action onCloseMeWithReward;
+
+	public void OnWatchClick()
+	{
+	}
+
+	/// <summary>
+	/// Must run before the popup is used, since every countdown callback reads the stored UserData.
+	/// </summary>
+	public void InitMe(UserData ud)
+	{
+		this.ud = ud;
+		ud.LoadViewVideoForLive();
+		CountDownLive();
+		CountDownViewVideo();
+		GetComponent<FacebookScr>().InitMe(ud);
+		// A successful invite counts as a reward: the caller is told before the popup closes.
+		GetComponent<FacebookScr>().onInviteFriendSuccess = delegate
+		{
+			if (onCloseMeWithReward != null)
+			{
+				onCloseMeWithReward();
+			}
+			Close();
+		};
+	}
+
+	private void CountDownLive()
+	{
+		txtHeart.text = ud.currentHeart.ToString();
+		txtCooldown.text = "FULL";
+		// Both callbacks fire from the coroutine, so the heart count and countdown text stay live
+		// while the popup is open.
+		StartCoroutine(ud.RunCountdownEnergy(delegate
+		{
+			txtHeart.text = ud.currentHeart.ToString();
+		}, delegate(string remain)
+		{
+			// The "FULL" sentinel is shown as is; any other value is a remaining time and gets a
+			// prefix.
+			if (remain == "FULL")
+			{
+				txtCooldown.text = remain;
+			}
+			else
+			{
+				txtCooldown.text = "Next life in " + remain;
+			}
+		}));
+	}
+
+	private void CountDownViewVideo()
+	{
+		txtCooldownViewVideo.text = "Get lives";
+		btnWatchVideo.interactable = true;
+		txtCooldownViewVideo.color = new Color32(byte.MaxValue, byte.MaxValue, byte.MaxValue, byte.MaxValue);
+		btnWatchVideo.buttonImage.color = new Color32(byte.MaxValue, byte.MaxValue, byte.MaxValue, byte.MaxValue);
+	}
+}
