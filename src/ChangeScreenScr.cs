@@ -25,7 +25,7 @@ public class ChangeScreenScr : MonoBehaviour {
     public Vector3 goLeftHidePos, goLeftShowPos;
     public GameObject goRight;
     public Vector3 goRightHidePos, goRightShowPos;
-    public void ChangeScene(string sceneName , Action  onLoadCompleted) {
+    public void ChangeScene(string sceneName , Action  onLoadCompleted = null) {
 		gameObject.SetActive(true);
 		txtLoading.gameObject.SetActive(false);
 		goBallon.SetActive(false);

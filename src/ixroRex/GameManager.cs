@@ -22,7 +22,7 @@ namespace ixroRex
 		/// <summary>
 		/// onOk and onClose are attached after InitMe, on the popup just opened.
 		/// </summary>
-		public void ShowConfirmBox (string displayMessage, Action onOk, Action onClose)
+		public void ShowConfirmBox (string displayMessage, Action onOk, Action onClose = null)
 		{
 			MessageBoxPopupScr messageBoxPop = Utility.OpenPopup (ResourceManager.messageBox).GetComponent<MessageBoxPopupScr> ();
 			messageBoxPop.InitMe (MessageBoxPopupScr.MessageBoxType.confirm, displayMessage);

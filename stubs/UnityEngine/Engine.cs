@@ -15,6 +15,7 @@
 //   Engine.LoadScene(name)                  loads a scene at once (the player's first scene)
 //   Engine.Frame() / Engine.Run(seconds)    runs one frame / frames for so many seconds of game time
 //   Engine.FeedKey(key), FeedClick(screen)  input that holds for the next frame only
+//   Engine.Roots()                          the root objects, oldest first
 //   Engine.quitRequested, Engine.log        Application.Quit was called; every line that was logged
 //   Engine.printLog                         print Debug output even while Debug.logger.logEnabled is off
 using System;
@@ -66,7 +67,7 @@ namespace UnityEngine
 				foreach (FieldInfo f in t.GetFields (BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
 					if (f.IsLiteral || f.IsInitOnly)
 						continue;
-					statics.Add ((f, f.GetValue (null)));
+					statics.Add ((f, Copy (f.GetValue (null))));
 				}
 			}
 		}
@@ -94,7 +95,15 @@ namespace UnityEngine
 			Random.InitState (Environment.TickCount);
 			deviceId = Guid.NewGuid ().ToString ("N");
 			foreach (var (field, value) in statics)
-				field.SetValue (null, value);
+				field.SetValue (null, Copy (value));
+		}
+
+		/// <summary>A new list or dictionary with the same items, so a static collection starts as it was.</summary>
+		static object Copy (object value)
+		{
+			if ((value is IList && !(value is Array)) || value is IDictionary)
+				return Activator.CreateInstance (value.GetType (), value);
+			return value;
 		}
 
 		public static void SetPaths (string data, string persistent)
@@ -140,6 +149,12 @@ namespace UnityEngine
 		{
 			mouseUp = true;
 			mousePosition = screenPoint;
+		}
+
+		/// <summary>The root objects of the scene and those kept across loads, oldest first.</summary>
+		public static List<GameObject> Roots ()
+		{
+			return objects.Where (o => o.transform.parent == null).ToList ();
 		}
 
 		public static void Run (float seconds)
