@@ -18,8 +18,21 @@ public class LivesPopupScr : PopupScr
 
 	public Action onCloseMeWithReward;
 
+	/// <summary>
+	/// The video is played through AndroidPackage; once it completes the hearts are added, the map is
+	/// told and the popup closes.
+	/// </summary>
 	public void OnWatchClick()
 	{
+		AndroidPackage.instance.ShowRewardedVideo(delegate
+		{
+			ud.ViewVideoCompleted();
+			if (onCloseMeWithReward != null)
+			{
+				onCloseMeWithReward();
+			}
+			Close();
+		});
 	}
 
 	/// <summary>
@@ -67,11 +80,27 @@ public class LivesPopupScr : PopupScr
 		}));
 	}
 
+	/// <summary>
+	/// While the video cooldown runs the button is greyed and shows the time left; after it, "Get lives".
+	/// </summary>
 	private void CountDownViewVideo()
 	{
-		txtCooldownViewVideo.text = "Get lives";
-		btnWatchVideo.interactable = true;
-		txtCooldownViewVideo.color = new Color32(byte.MaxValue, byte.MaxValue, byte.MaxValue, byte.MaxValue);
-		btnWatchVideo.buttonImage.color = new Color32(byte.MaxValue, byte.MaxValue, byte.MaxValue, byte.MaxValue);
+		StartCoroutine(ud.RunCountdownViewVideoForLive(delegate(string remain)
+		{
+			if (remain == string.Empty)
+			{
+				txtCooldownViewVideo.text = "Get lives";
+				btnWatchVideo.interactable = true;
+				txtCooldownViewVideo.color = new Color32(byte.MaxValue, byte.MaxValue, byte.MaxValue, byte.MaxValue);
+				btnWatchVideo.buttonImage.color = new Color32(byte.MaxValue, byte.MaxValue, byte.MaxValue, byte.MaxValue);
+			}
+			else
+			{
+				txtCooldownViewVideo.text = remain;
+				btnWatchVideo.interactable = false;
+				txtCooldownViewVideo.color = new Color32(128, 128, 128, byte.MaxValue);
+				btnWatchVideo.buttonImage.color = new Color32(128, 128, 128, byte.MaxValue);
+			}
+		}));
 	}
 }

@@ -174,6 +174,11 @@ namespace UnityEngine
 		{
 			return new Color (c.r / 255f, c.g / 255f, c.b / 255f, c.a / 255f);
 		}
+
+		public static implicit operator Color32 (Color c)
+		{
+			return new Color32 ((byte)Math.Round (c.r * 255f), (byte)Math.Round (c.g * 255f), (byte)Math.Round (c.b * 255f), (byte)Math.Round (c.a * 255f));
+		}
 	}
 
 	public struct Rect
