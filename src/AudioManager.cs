@@ -91,7 +91,7 @@ public class AudioManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Values without a case here, such as none or beeFlyToDest, play nothing.
+	/// none plays nothing.
 	/// </summary>
 	public void PlaySound (SoundName_ENM sn) {
 		switch (sn) {
@@ -102,6 +102,9 @@ public class AudioManager : MonoBehaviour
 			break;
 		case SoundName_ENM.gameMatchBee: 
 			PlaySound (aucGameMatchBee);
+			break;
+		case SoundName_ENM.beeFlyToDest: 
+			PlaySound (aucBeeFlyToDest);
 			break;
 		case SoundName_ENM.hitBoss: 
 			PlaySound (aucHitBoss);

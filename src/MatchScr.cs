@@ -51,6 +51,7 @@ public class MatchScr : MonoBehaviour
 	public bool fbShareIsBoss;
 	EnumManager.EmotionType lastExploreEmotionType = EnumManager.EmotionType.Null;
 	int minimumNumberBrickAllowExplore = 2; // số brick ít nhất để explore
+	int totalFlyingEmotion; // popped tiles still on their way to a goal, the boss or away
 
 	public bool isBossBattle
 	{
@@ -857,7 +858,9 @@ public class MatchScr : MonoBehaviour
 		currentPos.z = moveToRequire.gameObject.transform.position.z;
 		destPos.z = moveToRequire.gameObject.transform.position.z;
 
+		totalFlyingEmotion++;
 		moveToRequire.onMoveToDestCompleted = (EmotionMoveToRequireScr sender) => {
+            totalFlyingEmotion--;
             CollectRequireBee(sender.emotionType);
             CheckEndLevel();
         };
@@ -873,7 +876,9 @@ public class MatchScr : MonoBehaviour
 		currentPos.z = moveToRequire.gameObject.transform.position.z;
 		destPos.z = moveToRequire.gameObject.transform.position.z;
         
+		totalFlyingEmotion++;
 		moveToRequire.onMoveToDestCompleted = (EmotionMoveToRequireScr sender) => {
+			totalFlyingEmotion--;
 			bossManager.BossGetDam ();
 			gameData.currentLevelData.HitBoss (1);            
 			DisplayBossHp ();
@@ -891,7 +896,9 @@ public class MatchScr : MonoBehaviour
 		moveToRequire.gameObject.SetActive (true);
 		Vector3 currentPos = cell.emotionScr.transform.position;
 		currentPos.z = moveToRequire.gameObject.transform.position.z;
+		totalFlyingEmotion++;
 		moveToRequire.onMoveToDestCompleted = (EmotionMoveToRequireScr sender) => {
+            totalFlyingEmotion--;
             CheckEndLevel();
 		};
 		moveToRequire.HidePoppedEmotionInBoss (cell.emotionScr.emotionType, currentPos, matchAtlas);
@@ -963,10 +970,11 @@ public class MatchScr : MonoBehaviour
 		if (gameStatus == EnumManager.GameStatus.LevelCompleted)
 			return;
         
-		// A win is checked before a loss, so a target met on the very last move counts as a win.
+		// A win is checked before a loss, and a loss waits until no popped tile is still flying, so a
+		// target met on the very last move counts as a win.
 		if (IsLevelCompleted ()) {
 			LevelCompleted ();
-		} else if (IsLevelLoose ()) {
+		} else if (IsLevelLoose () && totalFlyingEmotion == 0) {
 			LevelLoose ();
 		}
 	}

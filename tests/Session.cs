@@ -16,7 +16,11 @@ public class Session
 	{
 		this.data = data ?? Path.Combine (Path.GetTempPath (), "game-tests", Guid.NewGuid ().ToString ("N"), "device");
 		Player.Boot (this.data);
+		UnityEngine.Random.InitState (seed);
 	}
+
+	/// <summary>The seed of the next session's random numbers, so each board is known.</summary>
+	public static int seed = int.Parse (Environment.GetEnvironmentVariable ("TEST_SEED") ?? "1");
 
 	public string Do (params string[] commands)
 	{
