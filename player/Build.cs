@@ -5,7 +5,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-static class Build
+public static class Build
 {
 	static readonly Dictionary<string, Sprite> sprites = new Dictionary<string, Sprite> ();
 

@@ -21,8 +21,8 @@ public static class Player
 		}
 	}
 
-	/// <summary>A fresh engine with the game's scenes and prefabs, Splash loaded.</summary>
-	public static void Boot (string dataDir)
+	/// <summary>A fresh engine with the game's scenes and prefabs, and the first scene loaded (none when null).</summary>
+	public static void Boot (string dataDir, string firstScene = "Splash")
 	{
 		Engine.TrackStatics (typeof(SplashScr).Assembly);
 		Engine.Reset ();
@@ -30,7 +30,8 @@ public static class Player
 		Engine.SetScreen (720, 1280);
 		Prefabs.Register ();
 		Scenes.Register ();
-		Engine.LoadScene ("Splash");
+		if (firstScene != null)
+			Engine.LoadScene (firstScene);
 	}
 
 	public static int Main (string[] args)
