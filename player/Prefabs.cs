@@ -93,6 +93,25 @@ static class Prefabs
 		Btn ("CloseButton", root.transform, scr, "Close", "X", 260f, 360f);
 	}
 
+	/// <summary>The goal panel: moves and goal slots.</summary>
+	static GameObject NormalTarget (Transform root, out Text pop, out List<Image> bees, out List<Text> counts)
+	{
+		GameObject panel = Ui ("TargetNormal", root);
+		pop = Label ("PopText", panel.transform);
+		bees = new List<Image> ();
+		counts = new List<Text> ();
+		Goals (panel.transform, bees, counts);
+		return panel;
+	}
+
+	static GameObject BossTarget (Transform root, out Text pop, out Text hp)
+	{
+		GameObject panel = Ui ("TargetBoss", root);
+		pop = Label ("PopText", panel.transform);
+		hp = Label ("BossHpText", panel.transform, "", 0f, -60f);
+		return panel;
+	}
+
 	static void Popups ()
 	{
 		Prefab ("Popups/MessageBox", () => {
@@ -108,14 +127,8 @@ static class Prefabs
 			scr.disabledColor = new Color (0.3f, 0.3f, 0.3f, 1f);
 			Stars (root.transform, out scr.leftStarImage, out scr.middleStarImage, out scr.rightStarImage);
 			scr.txtLevel = Label ("LevelText", root.transform, "", 0f, 300f);
-			scr.goTargetNormalLevel = Ui ("TargetNormal", root.transform);
-			scr.txtTotalPopNormalLevel = Label ("PopText", scr.goTargetNormalLevel.transform);
-			scr.lstBeeTargetImage = new List<Image> ();
-			scr.lstBeeTargetText = new List<Text> ();
-			Goals (scr.goTargetNormalLevel.transform, scr.lstBeeTargetImage, scr.lstBeeTargetText);
-			scr.goTargetBossLevel = Ui ("TargetBoss", root.transform);
-			scr.txtTotalPopBossLevel = Label ("PopText", scr.goTargetBossLevel.transform);
-			scr.txtBossHp = Label ("BossHpText", scr.goTargetBossLevel.transform, "", 0f, -60f);
+			scr.goTargetNormalLevel = NormalTarget (root.transform, out scr.txtTotalPopNormalLevel, out scr.lstBeeTargetImage, out scr.lstBeeTargetText);
+			scr.goTargetBossLevel = BossTarget (root.transform, out scr.txtTotalPopBossLevel, out scr.txtBossHp);
 			Btn ("PlayButton", root.transform, scr, "OnPlayClick", "Play", 0f, -300f);
 			Close (root, scr);
 			return root;
@@ -141,14 +154,8 @@ static class Prefabs
 		Prefab ("Popups/LevelTargetInGame", () => {
 			GameObject root = Popup ("LevelTargetInGame", out LevelTargetInGameScr scr);
 			scr.txtLevel = Label ("LevelText", root.transform, "", 0f, 300f);
-			scr.goTargetNormalLevel = Ui ("TargetNormal", root.transform);
-			scr.txtTotalPopNormalLevel = Label ("PopText", scr.goTargetNormalLevel.transform);
-			scr.lstBeeTargetImage = new List<Image> ();
-			scr.lstBeeTargetText = new List<Text> ();
-			Goals (scr.goTargetNormalLevel.transform, scr.lstBeeTargetImage, scr.lstBeeTargetText);
-			scr.goTargetBossLevel = Ui ("TargetBoss", root.transform);
-			scr.txtTotalPopBossLevel = Label ("PopText", scr.goTargetBossLevel.transform);
-			scr.txtBossHp = Label ("BossHpText", scr.goTargetBossLevel.transform, "", 0f, -60f);
+			scr.goTargetNormalLevel = NormalTarget (root.transform, out scr.txtTotalPopNormalLevel, out scr.lstBeeTargetImage, out scr.lstBeeTargetText);
+			scr.goTargetBossLevel = BossTarget (root.transform, out scr.txtTotalPopBossLevel, out scr.txtBossHp);
 			Btn ("PlayButton", root.transform, scr, "OnPlayClick", "Play", 0f, -300f);
 			return root;
 		});
@@ -171,11 +178,7 @@ static class Prefabs
 			scr.colorTargetReach = new Color (0f, 1f, 0f, 1f);
 			scr.colorTargetUnReach = new Color (1f, 0f, 0f, 1f);
 			scr.txtLevel = Label ("LevelText", root.transform, "", 0f, 300f);
-			scr.goTargetNormalLevel = Ui ("TargetNormal", root.transform);
-			scr.txtTotalPopNormalLevel = Label ("PopText", scr.goTargetNormalLevel.transform);
-			scr.lstBeeTargetImage = new List<Image> ();
-			scr.lstBeeTargetText = new List<Text> ();
-			Goals (scr.goTargetNormalLevel.transform, scr.lstBeeTargetImage, scr.lstBeeTargetText);
+			scr.goTargetNormalLevel = NormalTarget (root.transform, out scr.txtTotalPopNormalLevel, out scr.lstBeeTargetImage, out scr.lstBeeTargetText);
 			scr.goTargetBossLevel = Ui ("TargetBoss", root.transform);
 			Label ("BossText", scr.goTargetBossLevel.transform, "The insect boss survived");
 			Btn ("ContinueButton", root.transform, scr, "OnContinueClick", "Continue", 0f, -300f);

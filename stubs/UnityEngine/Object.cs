@@ -357,10 +357,6 @@ namespace UnityEngine
 		[SerializeField] Vector3 m_LocalScale = Vector3.one;
 		[SerializeField] Vector3 m_LocalEuler;
 
-		internal Transform parentInternal {
-			set { parent_ = value; }
-		}
-
 		public Transform parent {
 			get { return parent_; }
 			set { SetParent (value, true); }
