@@ -93,6 +93,17 @@ static class Prefabs
 		Btn ("CloseButton", root.transform, scr, "Close", "X", 260f, 360f);
 	}
 
+	/// <summary>An on/off button: its image swaps between NAME_on and NAME_off.</summary>
+	static SpriteSwapper Toggle (string name, Transform parent, PopupScr scr, string method, string sprite, float y)
+	{
+		Button button = Btn (name, parent, scr, method, "", 0f, y);
+		button.GetComponent<Image> ().sprite = Art (sprite + "_on");
+		SpriteSwapper swapper = Add<SpriteSwapper> (button.gameObject);
+		swapper.enabledSprite = Art (sprite + "_on");
+		swapper.disabledSprite = Art (sprite + "_off");
+		return swapper;
+	}
+
 	/// <summary>The goal panel: moves and goal slots.</summary>
 	static GameObject NormalTarget (Transform root, out Text pop, out List<Image> bees, out List<Text> counts)
 	{
@@ -208,8 +219,10 @@ static class Prefabs
 		});
 		foreach (string name in new[] { "MapSettingPopup", "MatchSettingPopup1" }) {
 			Prefab ("Popups/" + name, () => {
-				GameObject root = Popup (name, out PopupScr scr);
+				GameObject root = Popup (name, out SettingPopupScr scr);
 				Label ("TitleText", root.transform, "Settings", 0f, 300f);
+				scr.musicSwapper = Toggle ("MusicButton", root.transform, scr, "OnMusicClick", "music", 100f);
+				scr.soundSwapper = Toggle ("SoundButton", root.transform, scr, "OnSoundClick", "sound", -100f);
 				Close (root, scr);
 				return root;
 			});

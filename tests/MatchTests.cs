@@ -300,18 +300,21 @@ public class MatchTests
 	}
 
 	[Fact]
-	public void MusicFollowsTheScenesAndVolumesComeBack ()
+	public void MusicFollowsTheScenesAndTheSettingsButtonsKeepVolumesOff ()
 	{
 		var session = new Session ();
 		session.Do ("wait 0.5");
 		Assert.NotEmpty (Sounding ("music_splash"));
-		session.Do ("wait 6");
+		string popup = Popups + "MapSettingPopup(Clone)/";
+		session.Do ("wait 6", "click Canvas/SettingButton", "wait 1", "click " + popup + "MusicButton", "click " + popup + "SoundButton");
 		Assert.NotEmpty (Sounding ("music_map"));
-		AudioManager.instance.SaveVolume (0.25f, 0.5f);
-		Play (1, 8, new Session (session.data));
+		Assert.Equal ("music_off", Go (popup + "MusicButton").GetComponent<Image> ().sprite.name);
+		Assert.Equal (0f, AudioManager.instance.ausMusic.volume);
+		Play (1, 8, new Session (session.data)).Do ("click HUD/SettingButton", "wait 1");
 		Assert.NotEmpty (Sounding ("music_game"));
-		Assert.Equal (0.25f, AudioManager.instance.ausMusic.volume);
-		Assert.Equal (0.5f, AudioManager.instance.soundVolume);
+		Assert.Equal (0f, AudioManager.instance.ausMusic.volume);
+		Assert.Equal (0f, AudioManager.instance.soundVolume);
+		Assert.Equal ("music_off", Go (Popups + "MatchSettingPopup1(Clone)/MusicButton").GetComponent<Image> ().sprite.name);
 	}
 
 	[Fact]
