@@ -1,6 +1,6 @@
 // The host: stands in for the Unity player. It sets up the engine stand-in, registers the scenes and
 // prefabs built in code, loads Splash and takes commands, one a line, from standard input:
-//   wait S | click PATH | type PATH TEXT | tap PATH | key Escape | friends A,B,C | show [PATH] | quit
+//   wait S | click PATH | type PATH TEXT | tap PATH | key Escape | friends A,B,C | fberror TEXT | show [PATH] | quit
 using System;
 using System.IO;
 using System.Linq;
@@ -102,6 +102,9 @@ public static class Player
 		case "friends":
 			FB.nextRecipients = (arg ?? string.Empty).Split (new[] { ',' }, StringSplitOptions.RemoveEmptyEntries).ToList ();
 			break;
+		case "fberror":
+			FB.nextError = words.Length > 1 ? line.Trim ().Substring (words [0].Length).Trim () : null;
+			break;
 		case "show":
 			if (arg == null) {
 				foreach (GameObject root in Engine.Roots ())
@@ -132,10 +135,10 @@ public static class Player
 		foreach (Component c in t.gameObject.GetComponents<Component> ()) {
 			switch (c) {
 			case Text text:
-				line.Append (" text=\"" + text.text + "\"");
+				line.Append (" text=\"" + text.text + "\"" + Colour (text));
 				break;
 			case Image image:
-				line.Append (" image=" + (image.sprite ? image.sprite.name : "none") + (image.color.a < 1f ? " (dim)" : ""));
+				line.Append (" image=" + (image.sprite ? image.sprite.name : "none") + (image.color.a < 1f ? " (dim)" : "") + Colour (image));
 				break;
 			case SpriteRenderer sr:
 				line.Append (" sprite=" + (sr.sprite ? sr.sprite.name : "none"));
@@ -148,12 +151,21 @@ public static class Player
 				break;
 			case AudioSource source:
 				if (source.isPlaying)
-					line.Append (" playing=" + source.clip.name);
+					line.Append (" playing=" + source.clip.name + (source.volume < 1f ? " volume=" + source.volume : ""));
 				break;
 			}
 		}
 		output.WriteLine (line);
 		for (int i = 0; i < t.childCount; i++)
 			Show (t.GetChild (i), depth + 1, output);
+	}
+
+	/// <summary>" color=#RRGGBB" when the graphic is not white; its alpha shows as (dim).</summary>
+	static string Colour (Graphic graphic)
+	{
+		Color c = graphic.color;
+		if (c.r >= 1f && c.g >= 1f && c.b >= 1f)
+			return "";
+		return " color=#" + string.Concat (new[] { c.r, c.g, c.b }.Select (v => ((int)Math.Round (Math.Min (Math.Max (v, 0f), 1f) * 255f)).ToString ("X2")));
 	}
 }

@@ -1,7 +1,8 @@
 // Stand-in for the Chartboost ad network (src/ChartboostSDK holds its enums), with only the calls
-// AndroidPackage makes. It records what is shown; a rewarded video completes at once.
+// AndroidPackage makes. It records and logs what is shown; a rewarded video completes at once.
 using System;
 using System.Collections.Generic;
+using UnityEngine;
 
 namespace ChartboostSDK
 {
@@ -30,11 +31,13 @@ namespace ChartboostSDK
 		public static void showInterstitial (CBLocation location)
 		{
 			shown.Add ("interstitial " + location);
+			Debug.Log ("Chartboost: interstitial " + location);
 		}
 
 		public static void showRewardedVideo (CBLocation location)
 		{
 			shown.Add ("rewarded video " + location);
+			Debug.Log ("Chartboost: rewarded video " + location + " completed");
 			if (didCompleteRewardedVideo != null)
 				didCompleteRewardedVideo (location, 0);
 		}
@@ -42,12 +45,14 @@ namespace ChartboostSDK
 		public static void showBanner ()
 		{
 			shown.Add ("banner");
+			Debug.Log ("Chartboost: banner shown");
 			bannerVisible = true;
 		}
 
 		public static void hideBanner ()
 		{
 			bannerVisible = false;
+			Debug.Log ("Chartboost: banner hidden");
 		}
 	}
 }
