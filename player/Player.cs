@@ -163,9 +163,9 @@ public static class Player
 	/// <summary>" color=#RRGGBB" when the graphic is not white; its alpha shows as (dim).</summary>
 	static string Colour (Graphic graphic)
 	{
-		Color c = graphic.color;
-		if (c.r >= 1f && c.g >= 1f && c.b >= 1f)
+		Color32 c = graphic.color;
+		if (c.r == 255 && c.g == 255 && c.b == 255)
 			return "";
-		return " color=#" + string.Concat (new[] { c.r, c.g, c.b }.Select (v => ((int)Math.Round (Math.Min (Math.Max (v, 0f), 1f) * 255f)).ToString ("X2")));
+		return string.Format (" color=#{0:X2}{1:X2}{2:X2}", c.r, c.g, c.b);
 	}
 }
