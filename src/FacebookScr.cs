@@ -161,6 +161,7 @@ public class FacebookScr : MonoBehaviour
 		screenTexture.ReadPixels (new Rect (0, 0, Screen.width, Screen.height), 0, 0);
 		screenTexture.Apply ();
 		byte[] dataToSave = screenTexture.EncodeToPNG ();
+		Destroy (screenTexture);
 
 		WWWForm wwwForm = new WWWForm ();
 		wwwForm.AddBinaryData ("image", dataToSave, "myscore.png");

@@ -135,7 +135,7 @@ public class LevelData2
             }
             catch
             {
-                return;
+                continue;
             }
         }
         // A boss level is exactly one with HP above 0.

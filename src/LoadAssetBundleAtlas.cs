@@ -18,7 +18,7 @@ public class LoadAssetBundleAtlas : MonoBehaviour
         if (bundleGUI == null)
         {
             bundleGUI = www.assetBundle;
-            if (gobjAtlasGUI == null)
+            if (gobjAtlasGUI == null && bundleGUI != null)
             {
                 gobjAtlasGUI = bundleGUI.mainAsset as GameObject;
             }

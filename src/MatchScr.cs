@@ -641,7 +641,7 @@ public class MatchScr : MonoBehaviour
 		// The group size picks the reward. 5–6 gives a random row or column skill, 7–8 a
 		// rectangle, and 9 or more a same-type skill of the tapped tile's colour. Smaller groups
 		// give nothing.
-		int totalBee = lstSelectedEmotion.Count;
+		int totalBee = lstSelectedEmotion.FindAll (c => c.emotionScr.emotionType == cell.emotionScr.emotionType).Count;
 		EnumManager.EmotionType skillType = EnumManager.EmotionType.Null;
 		if (totalBee >= 5 && totalBee <= 6) {
 			if (UnityEngine.Random.Range (0, 2) == 0) {
@@ -1149,9 +1149,9 @@ public class MatchScr : MonoBehaviour
 			for (int j = 0; j < gameData.currentLevelData.totalCol; j++) {
 				List<Cell> lstSelected = new List<Cell> ();
 				Cell cell = lstEmotion [i] [j];
-				// A skill rectangle can be popped on its own, so its presence alone means a move
+				// A skill tile can be popped on its own, so its presence alone means a move
 				// exists even with no matching neighbours.
-				if (cell.CanPop () && cell.emotionScr.emotionType == EnumManager.EmotionType.Skill_Rectangle) {
+				if (cell.CanPop () && cell.emotionScr.IsSkillTile ()) {
 					return false;
 				}
 				// A throwaway list is used because this only tests whether a group of at least two
@@ -1692,6 +1692,7 @@ public class MatchScr : MonoBehaviour
 		// done there.
 		if (!SplashScr.isEnterSplash) {
 			SceneManager.LoadScene ("Splash");
+			enabled = false;
 			return;
 		}
 

@@ -99,6 +99,7 @@ public class RankingPopup2 : PopupScr
         (string code, string message) =>
         {
             lblMessage.text = "An error occur, please try again";
+            goJoinLeaderboard.SetActive(true);
         });
     }
 

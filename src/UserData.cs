@@ -83,7 +83,6 @@ public class UserData
     public void IncreaseHeartByTime(int val)
     {
         currentHeart += val;
-        lastTimeUpdateEnergy = DateTime.Now;
         SaveEnergy();
         if (onEnergyUpdate != null)
         {
@@ -144,7 +143,7 @@ public class UserData
 
 
         bonusEnergy = (int)(diff.TotalSeconds / timeRequireAddEnergy);
-        lastTimeUpdateEnergy.AddSeconds(bonusEnergy * timeRemainAddEnergy);
+        lastTimeUpdateEnergy = lastTimeUpdateEnergy.AddSeconds(bonusEnergy * timeRequireAddEnergy);
 
 
         remainSeconds = timeRequireAddEnergy - ((int)diff.TotalSeconds - bonusEnergy * timeRequireAddEnergy);

@@ -104,7 +104,8 @@ public class MapTests
 	{
 		MapWith (1, 5, 65);
 		Assert.Equal ("7", Text ("Canvas/HeartText"));
-		Assert.Matches ("^[0-3][0-9]:[0-5][0-9]$", Text ("Canvas/CooldownText"));
+		// The 5 minutes past the two hearts count toward the next one.
+		Assert.Matches ("^2[45]:[0-5][0-9]$", Text ("Canvas/CooldownText"));
 	}
 
 	[Fact]

@@ -233,6 +233,20 @@ public class MatchTests
 	}
 
 	[Fact]
+	public void ABoardWithNoGroupLosesAtOnceUnlessASkillTileIsLeft ()
+	{
+		foreach (bool skill in new[] { false, true }) {
+			var session = new Session ();
+			// Level 3 as a checkerboard of two types, with or without a row skill in the middle.
+			string tiles = string.Join ("_", Enumerable.Range (0, 72).Select (i => i / 8 + "-" + i % 8 + "-" + (skill && i == 36 ? 202 : (i / 8 + i % 8) % 2)));
+			Engine.RegisterAsset ("Levels/LevelDefination/3", new TextAsset ("9_8_28\n0_1\n0-12_1-12\n" + tiles + "\n0"));
+			Play (3, 8, session);
+			Assert.Equal (!skill, Go (Popups + "LoseLevel(Clone)") != null);
+			Assert.Equal (skill, Playing);
+		}
+	}
+
+	[Fact]
 	public void MeetingTheGoalOnTheLastMoveWins ()
 	{
 		Session session = Play (1);

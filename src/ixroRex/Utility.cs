@@ -147,7 +147,7 @@ namespace ixroRex
                     for (; ma >= 0; ma--)
                     {
                         mi++;
-                        if (mi == 4)
+                        if (mi == 4 && m[ma] != '-')
                         {
                             s = spare + s;
                             mi = 1;

@@ -382,6 +382,9 @@ public class MapManagerScr : MonoBehaviour
 		}, delegate
 		{
 			MessageBoxPopupScr.ShowMessageBox("An error occur, please try again", null);
+			inputEnterNick.text = text;
+			inputEnterNick.interactable = true;
+			DisplayNick();
 		});
 	}
 }
