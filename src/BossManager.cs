@@ -15,12 +15,12 @@ public class BossManager : MonoBehaviour
 
 	public void HideBoss()
 	{
-		base.gameObject.SetActive(value: false);
+		gameObject.SetActive(false);
 	}
 
 	public void ShowBoss()
 	{
-		base.gameObject.SetActive(value: true);
+		gameObject.SetActive(true);
 		// The tween loops with no stored handle, so calling ShowBoss again adds another loop on
 		// the same object.
 		LeanTween.scale(goBossCharacter, new Vector3(1.1f, 1.1f, 1.1f), 1f).setLoopPingPong();

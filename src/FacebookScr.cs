@@ -97,9 +97,7 @@ public class FacebookScr : MonoBehaviour
 
 			lastTimeInviteFriend = System.DateTime.Now;
 			totalInvitedFriend += invitedCount;
-			// Adds a fixed 3 lives, while the message shows heartReward; the two must be changed
-			// together.
-			ud.AddHeart (3);
+			ud.AddHeart (heartReward);
 			MessageBoxPopupScr.ShowMessageBox ("Invite success, receive " + heartReward + " lives", () => {
 				if (onInviteFriendSuccess != null)
 					onInviteFriendSuccess ();

@@ -91,15 +91,15 @@ public class LivesPopupScr : PopupScr
 			{
 				txtCooldownViewVideo.text = "Get lives";
 				btnWatchVideo.interactable = true;
-				txtCooldownViewVideo.color = new Color32(byte.MaxValue, byte.MaxValue, byte.MaxValue, byte.MaxValue);
-				btnWatchVideo.buttonImage.color = new Color32(byte.MaxValue, byte.MaxValue, byte.MaxValue, byte.MaxValue);
+				txtCooldownViewVideo.color = new Color32(255, 255, 255, 255);
+				btnWatchVideo.buttonImage.color = new Color32(255, 255, 255, 255);
 			}
 			else
 			{
 				txtCooldownViewVideo.text = remain;
 				btnWatchVideo.interactable = false;
-				txtCooldownViewVideo.color = new Color32(128, 128, 128, byte.MaxValue);
-				btnWatchVideo.buttonImage.color = new Color32(128, 128, 128, byte.MaxValue);
+				txtCooldownViewVideo.color = new Color32(128, 128, 128, 255);
+				btnWatchVideo.buttonImage.color = new Color32(128, 128, 128, 255);
 			}
 		}));
 	}

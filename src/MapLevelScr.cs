@@ -41,12 +41,12 @@ public class MapLevelScr : MonoBehaviour
 	/// </summary>
 	public void ResetAndHideAllNode()
 	{
-		goUnlock.SetActive(value: false);
-		goLastUnlock.SetActive(value: false);
-		goLock.SetActive(value: false);
-		goLockBoss.SetActive(value: false);
-		goUnlockBoss.SetActive(value: false);
-		goLastUnlockBoss.SetActive(value: false);
+		goUnlock.SetActive(false);
+		goLastUnlock.SetActive(false);
+		goLock.SetActive(false);
+		goLockBoss.SetActive(false);
+		goUnlockBoss.SetActive(false);
+		goLastUnlockBoss.SetActive(false);
 		goUnlock.transform.localScale = new Vector3(1f, 1f, 1f);
 		goLastUnlock.transform.localScale = new Vector3(1f, 1f, 1f);
 		goLock.transform.localScale = new Vector3(1f, 1f, 1f);
@@ -61,7 +61,7 @@ public class MapLevelScr : MonoBehaviour
 	/// </summary>
 	public void SetData(LevelData2 levelData, int star, EnumManager.NodeStatus nodeStatus)
 	{
-		base.gameObject.SetActive(value: true);
+		gameObject.SetActive(true);
 		ResetAndHideAllNode();
 		this.levelData = levelData;
 		this.star = star;
@@ -107,60 +107,60 @@ public class MapLevelScr : MonoBehaviour
 
 	private void SetDataUnlock()
 	{
-		goUnlock.SetActive(value: true);
+		goUnlock.SetActive(true);
 		goUnlock.transform.Find("Background/LevelNumberText").GetComponent<Text>().text = levelData.level.ToString();
 		// Always three star slots; star counts above 3 show as 3 and counts of 0 or below show all
 		// grey, e.g. star 2 gives two pink stars and one grey.
 		for (int i = 0; i < 3; i++)
 		{
-			Image component = goUnlock.transform.Find("Background/Stars/Star" + (i + 1)).GetComponent<Image>();
+			Image starImage = goUnlock.transform.Find("Background/Stars/Star" + (i + 1)).GetComponent<Image>();
 			if (i < star)
 			{
-				component.sprite = MatchAtlasScr.instance.xPinkStar;
+				starImage.sprite = MatchAtlasScr.instance.xPinkStar;
 			}
 			else
 			{
-				component.sprite = MatchAtlasScr.instance.xGreyStar;
+				starImage.sprite = MatchAtlasScr.instance.xGreyStar;
 			}
 		}
 	}
 
 	private void SetDataUnlockBoss()
 	{
-		goUnlockBoss.SetActive(value: true);
+		goUnlockBoss.SetActive(true);
 		for (int i = 0; i < 3; i++)
 		{
-			Image component = goUnlockBoss.transform.Find("Background/Stars/Star" + (i + 1)).GetComponent<Image>();
+			Image starImage = goUnlockBoss.transform.Find("Background/Stars/Star" + (i + 1)).GetComponent<Image>();
 			if (i < star)
 			{
-				component.sprite = MatchAtlasScr.instance.xPinkStar;
+				starImage.sprite = MatchAtlasScr.instance.xPinkStar;
 			}
 			else
 			{
-				component.sprite = MatchAtlasScr.instance.xGreyStar;
+				starImage.sprite = MatchAtlasScr.instance.xGreyStar;
 			}
 		}
 	}
 
 	private void SetDataLastUnlock()
 	{
-		goLastUnlock.SetActive(value: true);
+		goLastUnlock.SetActive(true);
 		goLastUnlock.transform.Find("Current/LevelNumberText").GetComponent<Text>().text = levelData.level.ToString();
 	}
 
 	private void SetDataLastUnlockBoss()
 	{
-		goLastUnlockBoss.SetActive(value: true);
+		goLastUnlockBoss.SetActive(true);
 	}
 
 	private void SetDataLock()
 	{
-		goLock.SetActive(value: true);
+		goLock.SetActive(true);
 	}
 
 	private void SetDataLockBoss()
 	{
-		goLockBoss.SetActive(value: true);
+		goLockBoss.SetActive(true);
 	}
 
 	public void OnClickMe()

@@ -37,19 +37,19 @@ public class MapNodeTargetScr : PopupScr
 	/// </summary>
 	public void InitMe(LevelData2 levelData, int starsObtained)
 	{
-		base.gameObject.SetActive(value: true);
-		goTargetNormalLevel.SetActive(value: false);
-		goTargetBossLevel.SetActive(value: false);
+		gameObject.SetActive(true);
+		goTargetNormalLevel.SetActive(false);
+		goTargetBossLevel.SetActive(false);
 		txtLevel.text = "Level " + levelData.level;
 		if (levelData.isBossLevel)
 		{
-			goTargetBossLevel.SetActive(value: true);
+			goTargetBossLevel.SetActive(true);
 			txtTotalPopBossLevel.text = "Pop: " + levelData.totalMove;
 			txtBossHp.text = "Insect HP: " + levelData.bossHp;
 		}
 		else
 		{
-			goTargetNormalLevel.SetActive(value: true);
+			goTargetNormalLevel.SetActive(true);
 			txtTotalPopNormalLevel.text = levelData.totalMove + " Pop";
 			ixroRex.Utils.SetRequireDataToUI(lstBeeTargetImage, lstBeeTargetText, levelData.requireTile);
 		}

@@ -1070,10 +1070,10 @@ public class MatchScr : MonoBehaviour
 		List<Cell> lstTemp = MoveColumnToLeftWhenColumnEmpty ();
 		if (lstTemp.Count > 0) {
 			lstMovingEmotion = lstTemp;
-			List<Cell> lstTemp2 = AddEmotionToEmptyColumn ();
-			for (int i = 0; i < lstTemp2.Count; i++) {
-				lstMovingEmotion.Add (lstTemp2 [i]);
-			};
+			List<Cell> lstAddedEmotion = AddEmotionToEmptyColumn ();
+			for (int i = 0; i < lstAddedEmotion.Count; i++) {
+				lstMovingEmotion.Add (lstAddedEmotion [i]);
+			}
 			gameStatus = EnumManager.GameStatus.MoveEmotionToNewLoc;
 		} else {
 			StartNewRound ();	
@@ -1088,15 +1088,15 @@ public class MatchScr : MonoBehaviour
 	List<Cell> MoveColumnToLeftWhenColumnEmpty ()
 	{
 		List<Cell> lstRes = new List<Cell> ();
-		EmotionScr emotionScarch = null;
+		EmotionScr emotionScr = null;
 		int newColIndex = -1;
 		// Tìm cột trống 
 		for (int j = 0; j < gameData.currentLevelData.totalCol; j++) {
 			bool isMoved = false;
 			bool hasBee = false;
 			for (int i = 0; i < gameData.currentLevelData.totalRow; i++) {
-				emotionScarch = lstEmotion [i] [j].emotionScr;
-				if (emotionScarch.emotionType == EnumManager.EmotionType.Null) {
+				emotionScr = lstEmotion [i] [j].emotionScr;
+				if (emotionScr.emotionType == EnumManager.EmotionType.Null) {
 					continue;
 				}
 				hasBee = true;
@@ -1106,7 +1106,7 @@ public class MatchScr : MonoBehaviour
 				}
 				// A whole column slides left by copying each non-empty tile into the destination
 				// column at the same row, then clearing the source.
-				ChangeBrick (i, newColIndex, emotionScarch);
+				ChangeBrick (i, newColIndex, emotionScr);
 				lstRes.Add (lstEmotion [i] [newColIndex]);
 				lstEmotion [i] [j].emotionScr.DestroyMe ();
 				isMoved = true;
@@ -1177,10 +1177,10 @@ public class MatchScr : MonoBehaviour
 
 	bool HasEmotionOnColumn (int xCol)
 	{
-		EmotionScr emotionScar = null;
+		EmotionScr emotionScr = null;
 		for (int i = 0; i < gameData.currentLevelData.totalRow; i++) {
-			emotionScar = lstEmotion [i] [xCol].emotionScr;
-			if (emotionScar.emotionType != EnumManager.EmotionType.Null) {
+			emotionScr = lstEmotion [i] [xCol].emotionScr;
+			if (emotionScr.emotionType != EnumManager.EmotionType.Null) {
 				return true;
 			}
 		}

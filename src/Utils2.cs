@@ -66,7 +66,7 @@ public class Utils2 {
     /// </summary>
     public static string SecondToString(int val)
     {
-        int minute = (int)val / 60;
+        int minute = val / 60;
         int second = val - minute * 60;
         string result = string.Empty;
         if (minute < 10)

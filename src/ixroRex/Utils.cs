@@ -55,8 +55,7 @@ namespace ixroRex
 		/// </summary>
 		public static T AddComponent<T> (GameObject go) where T:Component
 		{
-			T result = (T)((object)null);
-			result = go.GetComponent<T> ();
+			T result = go.GetComponent<T> ();
 			if (result == null) {
 				result = go.AddComponent<T> ();
 			}
@@ -123,11 +122,11 @@ namespace ixroRex
 			if (remainingTime < 1) {
 				return "0";
 			}
-			int num = remainingTime / 60;
-			int num2 = remainingTime - num * 60;
-			string str = (num >= 10) ? num.ToString () : ("0" + num.ToString ());
-			str = str + ":" + ((num2 >= 10) ? num2.ToString () : ("0" + num2.ToString ()));
-			return str;
+			int minute = remainingTime / 60;
+			int second = remainingTime - minute * 60;
+			string result = (minute >= 10) ? minute.ToString () : ("0" + minute.ToString ());
+			result = result + ":" + ((second >= 10) ? second.ToString () : ("0" + second.ToString ()));
+			return result;
 		}
 
 		/// <summary>

@@ -64,12 +64,12 @@ public class MapManagerScr : MonoBehaviour
 			SceneManager.LoadScene("Splash");
 			return;
 		}
-		goytAds.SetActive(value: false);
+		goytAds.SetActive(false);
 		gameData = new GameData();
 		gameData.LoadData();
 		ud = new UserData();
 		ud.LoadEnergy();
-		// Integer division, e.g. 4000 levels at 20 per island gives 200 islands; any remainder
+		// Integer division, e.g. 4000 levels at 10 per island gives 400 islands; any remainder
 		// levels get no page.
 		totalPage = 4000 / GameData.levelPerIsland;
 		mapLevelPage1.onClickLevel -= MapLevelPage_onClickLevel;
@@ -102,10 +102,9 @@ public class MapManagerScr : MonoBehaviour
 
 	public void GotoCurrentIsland()
 	{
-		MapLevelPageScr mapLevelPageScr = null;
-		mapLevelPageScr = ((currentActiveMapPage != 1) ? mapLevelPage2 : mapLevelPage1);
-		// Rounds up to the island holding the node, e.g. node 41 at 20 per island gives 2 + 1 =
-		// island 3; node 0 is raised to island 1.
+		MapLevelPageScr mapLevelPageScr = (currentActiveMapPage != 1) ? mapLevelPage2 : mapLevelPage1;
+		// Rounds up to the island holding the node, e.g. node 41 at 10 per island gives 4 + 1 =
+		// island 5; node 0 is raised to island 1.
 		currentPage = gameData.lastUnlockMapNode / GameData.levelPerIsland;
 		if (gameData.lastUnlockMapNode % GameData.levelPerIsland != 0)
 		{
@@ -124,15 +123,15 @@ public class MapManagerScr : MonoBehaviour
 	{
 		if (UserData.nick == string.Empty)
 		{
-			btnSubmitNick.gameObject.SetActive(value: true);
-			inputEnterNick.gameObject.SetActive(value: true);
-			txtNick.gameObject.SetActive(value: false);
+			btnSubmitNick.gameObject.SetActive(true);
+			inputEnterNick.gameObject.SetActive(true);
+			txtNick.gameObject.SetActive(false);
 		}
 		else
 		{
-			btnSubmitNick.gameObject.SetActive(value: false);
-			inputEnterNick.gameObject.SetActive(value: false);
-			txtNick.gameObject.SetActive(value: true);
+			btnSubmitNick.gameObject.SetActive(false);
+			inputEnterNick.gameObject.SetActive(false);
+			txtNick.gameObject.SetActive(true);
 			txtNick.text = "Hi " + UserData.nick;
 		}
 	}
@@ -183,7 +182,7 @@ public class MapManagerScr : MonoBehaviour
 		// the level target.
 		if (obj.nodeStatus == EnumManager.NodeStatus.notYetUnlock)
 		{
-			MapNodeLevelClosedScr mapNodeLevelClosedScr = Utility.OpenPopup(ResourceManager.mapLevelClosedPrefab).GetComponent<MapNodeLevelClosedScr>();
+			Utility.OpenPopup(ResourceManager.mapLevelClosedPrefab);
 		}
 		else if (ud.currentHeart < 1)
 		{
@@ -207,18 +206,18 @@ public class MapManagerScr : MonoBehaviour
 
 	public void LoadDataToPage(MapLevelPageScr mapLevelPage, int page)
 	{
-		// First level on the page, e.g. page 3 at 20 per island starts at level 41; nodes then
+		// First level on the page, e.g. page 3 at 10 per island starts at level 21; nodes then
 		// take consecutive levels.
-		int num = (page - 1) * GameData.levelPerIsland + 1;
+		int level = (page - 1) * GameData.levelPerIsland + 1;
 		for (int i = 0; i < mapLevelPage.lstLevel.Count; i++)
 		{
 			MapLevelScr mapLevelScr = mapLevelPage.lstLevel[i];
-			LevelData2 levelData = gameData.GetLevelData(num);
+			LevelData2 levelData = gameData.GetLevelData(level);
 			int starsObtained = 0;
 			EnumManager.NodeStatus nodeStatus = EnumManager.NodeStatus.notYetUnlock;
 			gameData.GetCurrentMapNodeInfo(levelData.level, ref starsObtained, ref nodeStatus);
 			mapLevelScr.SetData(levelData, starsObtained, nodeStatus);
-			num++;
+			level++;
 		}
 	}
 
@@ -239,17 +238,17 @@ public class MapManagerScr : MonoBehaviour
 			{
 				currentActiveMapPage = 2;
 				LoadDataToPage(mapLevelPage2, currentPage);
-				LeanTween.move(mapLevelPage1.rt, new Vector3(pageWidth * 1f, 0f, 0f), pageMoveSpeed);
-				mapLevelPage2.rt.localPosition = new Vector3(pageWidth * -1f, 0f, 0f);
-				LeanTween.move(mapLevelPage2.rt, new Vector3(0f, 0f, 0f), pageMoveSpeed).setOnComplete((Action)OnPageScrollCompleted);
+				LeanTween.move(mapLevelPage1.rt, new Vector3(pageWidth, 0f, 0f), pageMoveSpeed);
+				mapLevelPage2.rt.localPosition = new Vector3(-pageWidth, 0f, 0f);
+				LeanTween.move(mapLevelPage2.rt, new Vector3(0f, 0f, 0f), pageMoveSpeed).setOnComplete(OnPageScrollCompleted);
 			}
 			else
 			{
 				currentActiveMapPage = 1;
 				LoadDataToPage(mapLevelPage1, currentPage);
-				LeanTween.move(mapLevelPage2.rt, new Vector3(pageWidth * 1f, 0f, 0f), pageMoveSpeed);
-				mapLevelPage1.rt.localPosition = new Vector3(pageWidth * -1f, 0f, 0f);
-				LeanTween.move(mapLevelPage1.rt, new Vector3(0f, 0f, 0f), pageMoveSpeed).setOnComplete((Action)OnPageScrollCompleted);
+				LeanTween.move(mapLevelPage2.rt, new Vector3(pageWidth, 0f, 0f), pageMoveSpeed);
+				mapLevelPage1.rt.localPosition = new Vector3(-pageWidth, 0f, 0f);
+				LeanTween.move(mapLevelPage1.rt, new Vector3(0f, 0f, 0f), pageMoveSpeed).setOnComplete(OnPageScrollCompleted);
 			}
 		}
 	}
@@ -269,17 +268,17 @@ public class MapManagerScr : MonoBehaviour
 			{
 				currentActiveMapPage = 2;
 				LoadDataToPage(mapLevelPage2, currentPage);
-				LeanTween.move(mapLevelPage1.rt, new Vector3(pageWidth * -1f, 0f, 0f), pageMoveSpeed);
+				LeanTween.move(mapLevelPage1.rt, new Vector3(-pageWidth, 0f, 0f), pageMoveSpeed);
 				mapLevelPage2.rt.localPosition = new Vector3(pageWidth, 0f, 0f);
-				LeanTween.move(mapLevelPage2.rt, new Vector3(0f, 0f, 0f), pageMoveSpeed).setOnComplete((Action)OnPageScrollCompleted);
+				LeanTween.move(mapLevelPage2.rt, new Vector3(0f, 0f, 0f), pageMoveSpeed).setOnComplete(OnPageScrollCompleted);
 			}
 			else
 			{
 				currentActiveMapPage = 1;
 				LoadDataToPage(mapLevelPage1, currentPage);
-				LeanTween.move(mapLevelPage2.rt, new Vector3(pageWidth * -1f, 0f, 0f), pageMoveSpeed);
+				LeanTween.move(mapLevelPage2.rt, new Vector3(-pageWidth, 0f, 0f), pageMoveSpeed);
 				mapLevelPage1.rt.localPosition = new Vector3(pageWidth, 0f, 0f);
-				LeanTween.move(mapLevelPage1.rt, new Vector3(0f, 0f, 0f), pageMoveSpeed).setOnComplete((Action)OnPageScrollCompleted);
+				LeanTween.move(mapLevelPage1.rt, new Vector3(0f, 0f, 0f), pageMoveSpeed).setOnComplete(OnPageScrollCompleted);
 			}
 		}
 	}
@@ -290,7 +289,7 @@ public class MapManagerScr : MonoBehaviour
 	/// </summary>
 	private void StartPageScroll()
 	{
-		txtIslandNumber.gameObject.SetActive(value: false);
+		txtIslandNumber.gameObject.SetActive(false);
 		btnPreviousPage.interactable = false;
 		btnNextPage.interactable = false;
 		UpdatePageButtonImage(btnPreviousPage);
@@ -317,18 +316,18 @@ public class MapManagerScr : MonoBehaviour
 	{
 		if (btn.interactable)
 		{
-			btn.transform.Find("Arrow").GetComponent<Image>().color = new Color32(byte.MaxValue, byte.MaxValue, byte.MaxValue, byte.MaxValue);
+			btn.transform.Find("Arrow").GetComponent<Image>().color = new Color32(255, 255, 255, 255);
 		}
 		else
 		{
 			// A disabled arrow is drawn at alpha 40 of 255.
-			btn.transform.Find("Arrow").GetComponent<Image>().color = new Color32(byte.MaxValue, byte.MaxValue, byte.MaxValue, 40);
+			btn.transform.Find("Arrow").GetComponent<Image>().color = new Color32(255, 255, 255, 40);
 		}
 	}
 
 	private void DisplayIslandNumber()
 	{
-		txtIslandNumber.gameObject.SetActive(value: true);
+		txtIslandNumber.gameObject.SetActive(true);
 		txtIslandNumber.text = "Island " + currentPage;
 	}
 
@@ -374,7 +373,7 @@ public class MapManagerScr : MonoBehaviour
 		// The input is locked and the submit button hidden while the request runs.
 		inputEnterNick.text = "Processing ...";
 		inputEnterNick.interactable = false;
-		btnSubmitNick.gameObject.SetActive(value: false);
+		btnSubmitNick.gameObject.SetActive(false);
 		AndroidPackage.instance.LBUpdateInfo(text, string.Empty, delegate(string nick)
 		{
 			UserData.nick = nick;
